@@ -1,0 +1,7 @@
+namespace com.ZF.ParkingApp.DataTransferObjects;
+
+public class HeartbeatDto
+{
+    public Guid ParkingAreaId { get; set; }
+    public int HeartBeatValue { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace com.ZF.ParkingApp.Mobile
+{
+    public partial class Resource
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace com.ZF.ParkingApp.Mobile.UserControls;
+
+public partial class Separator : BoxView
+{
+    public Separator()
+    {
+        InitializeComponent();
+    }
+}
