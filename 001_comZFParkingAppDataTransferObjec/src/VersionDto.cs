@@ -14,4 +14,5 @@ public enum AppStatus
 
     UPDATE_INFO = 10,
     UPDATE_REQUIRED = 11,
+    BLOCKED = 12,
 }
