@@ -1,9 +1,13 @@
+using banditoth.MAUI.Multilanguage;
 using banditoth.MAUI.Multilanguage.Interfaces;
+using banditoth.MAUI.MVVM;
 using banditoth.MAUI.MVVM.Interfaces;
 using com.ZF.ParkingApp.Mobile.Enumerations;
 using com.ZF.ParkingApp.Mobile.Interfaces;
+using com.ZF.ParkingApp.Mobile.Services;
 using com.ZF.ParkingApp.Mobile.ViewModels;
 using com.ZF.ParkingApp.Mobile.Views;
+using Microsoft.Extensions.Logging;
 using System.Globalization;
 
 namespace com.ZF.ParkingApp.Mobile
@@ -137,5 +141,37 @@ namespace com.ZF.ParkingApp.Mobile
         }
 
         public static IServiceProvider ServiceProvider { get; private set; }
+
+        public static MauiApp CreateMauiApp()
+        {
+            var builder = MauiApp.CreateBuilder();
+            builder
+                .UseMauiApp<App>()
+                .ConfigureMultilanguage(config => config.UseResource(Translations.ParkingAppTranslations.ResourceManager))
+                .ConfigureMvvm(config =>
+                {
+                    config.Register<OnboardingViewModel, OnboardingView>();
+                    config.Register<ParkingPlaceListViewModel, ParkingPlaceListView>();
+                    config.Register<ParkingPlaceMapViewModel, ParkingPlaceMapView>();
+                    config.Register<PlantListViewModel, PlantListView>();
+                    config.Register<SettingsViewModel, SettingsView>();
+                    config.Register<ParkingPlaceDetailViewModel, ParkingPlaceDetailView>();
+                    config.Register<AttachmentBrowserViewModel, AttachmentBrowserView>();
+                    config.Register<WebViewViewModel, WebViewView>();
+                });
+
+            builder.Services.AddSingleton<IUserConfiguration, PreferencesUserConfigurationService>();
+            builder.Services.AddSingleton<IAnalytics, AppCenterAnalyitcsService>();
+            builder.Services.AddSingleton<IErrorHandler, ErrorHandlerService>();
+            builder.Services.AddSingleton<IPopups, PopupService>();
+            builder.Services.AddSingleton<IObjectMapper, JsonObjectMapper>();
+            builder.Services.AddSingleton<IPageCache, MemoryPageCacheService>();
+            builder.Services.AddSingleton<IParkingAppBackend, HttpParkingAppBackendApiService>();
+            builder.Logging.AddDebug();
+
+            var app = builder.Build();
+            ServiceProvider = app.Services;
+            return app;
+        }
     }
 }

@@ -1,14 +1,11 @@
 using banditoth.MAUI.Multilanguage;
 using banditoth.MAUI.PreferencesExtension;
-using CommunityToolkit.Maui;
+using com.ZF.ParkingApp.Mobile.Enumerations;
 using com.ZF.ParkingApp.Mobile.Interfaces;
-using com.ZF.ParkingApp.Mobile.Platforms.Android.Handlers;
 using com.ZF.ParkingApp.Mobile.UserControls;
 using com.ZF.ParkingApp.Mobile.ViewModels;
 using com.ZF.ParkingApp.Mobile.Views;
 using Microsoft.Extensions.Logging;
-using Microsoft.Extensions.Logging.Console;
-using Mopups.Events;
 using Mopups.Services;
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;

@@ -10,4 +10,10 @@ public partial class LocationFilterPopupView : BasePopupView
         // Builds the XAML; checkbox bindings reach commands through this view's BindingContext.
         InitializeComponent();
     }
+
+    protected override bool OnBackButtonPressed()
+    {
+        ((LocationFilterPopupViewModel)BindingContext).DiscardCommand.Execute(null);
+        return true;
+    }
 }

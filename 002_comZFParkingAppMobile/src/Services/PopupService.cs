@@ -61,7 +61,7 @@ namespace com.ZF.ParkingApp.Mobile.Services
 
         public Task<string?> DisplayPrompt(string title, string content, string placeholder, string existingValue)
         {
-            return Application.Current.MainPage?.DisplayPromptAsync(title, content, "OK", "Cancel", placeholder, existingValue: existingValue);
+            return Application.Current.MainPage?.DisplayPromptAsync(title, content, "OK", "Cancel", placeholder, initialValue: existingValue);
         }
     }
 }

@@ -1,3 +1,4 @@
+using banditoth.MAUI.PreferencesExtension;
 using com.ZF.ParkingApp.Mobile.Entities;
 using com.ZF.ParkingApp.Mobile.Enumerations;
 using com.ZF.ParkingApp.Mobile.Interfaces;

@@ -1,3 +1,4 @@
+using com.ZF.ParkingApp.Mobile.Enumerations;
 using com.ZF.ParkingApp.Mobile.Interfaces;
 using banditoth.MAUI.MVVM.Interfaces;
 using banditoth.MAUI.Multilanguage.Interfaces;

@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 
 namespace com.ZF.ParkingApp.Mobile.UserControls;
 
-[XamlFilePath("UserControls/ChartDaySelector.xaml")]
 public partial class ChartDaySelector : ContentView
 {
     public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(View), default);

@@ -9,7 +9,7 @@ public partial class ColoredCheckBox : ContentView
         BindableProperty.Create(nameof(OnIsCheckedChangedCommand), typeof(ICommand), typeof(View), default(ICommand), BindingMode.OneWay);
 
     public static readonly BindableProperty IsCheckedProperty =
-        BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(View), false, BindingMode.OneWay);
+        BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(View), false, BindingMode.TwoWay);
 
     static void OnDisableObjectChanged(BindableObject bindable, object oldValue, object newValue)
     {
@@ -21,6 +21,7 @@ public partial class ColoredCheckBox : ContentView
             propertyChanged: OnDisableObjectChanged);
 
     public ColoredCheckBox() { InitializeComponent(); }
+    protected override void OnBindingContextChanged() { base.OnBindingContextChanged(); OnDisableObjectChanged(this, null, DisableObject); }
     public object DisableObject { get => GetValue(DisableObjectProperty); set => SetValue(DisableObjectProperty, value); }
 
     protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)

@@ -1,6 +1,7 @@
 using com.ZF.ParkingApp.Mobile.Entities;
 using com.ZF.ParkingApp.Mobile.Enumerations;
 using com.ZF.ParkingApp.Mobile.Extensions;
+using Microsoft.Maui.Controls.Maps;
 using Microsoft.Maui.Maps;
 using System.Runtime.CompilerServices;
 using Map = Microsoft.Maui.Controls.Maps.Map;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core.Extensions;
 using Application = Microsoft.Maui.Controls.Application;
 
 namespace com.ZF.ParkingApp.Mobile.UserControls;

@@ -4,7 +4,6 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.ApplicationModel;
 using com.ZF.ParkingApp.Mobile.Interfaces;
 using System.Windows.Input;
-using com.ZF.ParkingApp.DataTransferObjects.Mobile.Response;
 using com.ZF.ParkingApp.Mobile.Enumerations;
 using Microsoft.Maui.ApplicationModel.Communication;
 using banditoth.MAUI.Multilanguage.Interfaces;

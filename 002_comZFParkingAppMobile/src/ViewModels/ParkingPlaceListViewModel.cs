@@ -1,8 +1,6 @@
 using com.ZF.ParkingApp.Mobile.Comparers;
 using com.ZF.ParkingApp.Mobile.Entities;
-using com.ZF.ParkingApp.Mobile.Helpers;
 using com.ZF.ParkingApp.Mobile.Interfaces;
-using CommunityToolkit.Maui.Core.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using banditoth.MAUI.MVVM.Interfaces;

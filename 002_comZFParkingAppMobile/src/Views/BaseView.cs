@@ -1,5 +1,3 @@
-using banditoth.MAUI.MultiLanguage.Manager;
-using banditoth.MAUI.PreferencesExtension.Manager;
 using CommunityToolkit.Maui.Core;
 using com.ZF.ParkingApp.Mobile.Converters;
 using Microsoft.Maui.Handlers;
@@ -14,7 +12,7 @@ namespace com.ZF.ParkingApp.Mobile.Views
         public BaseView()
         {
             SetIsEnabledBinding();
-            SetValue(NavigationPage.HasNavigationBarProperty, false);
+            SetValue(Microsoft.Maui.Controls.NavigationPage.HasNavigationBarProperty, false);
             On<iOS>().SetUseSafeArea(false);
         }
 
@@ -28,7 +26,7 @@ namespace com.ZF.ParkingApp.Mobile.Views
         {
             if (BindingContext is BaseViewModel vm)
             {
-                SetBinding(VisualElement.IsEnabledProperty, new Binding("IsLoading", BindingMode.OneWay, new BooleanInvertConverter(), null, null, BindingContext));
+                SetBinding(IsEnabledProperty, new Binding("IsLoading", BindingMode.OneWay, new BooleanInvertConverter(), null, null, BindingContext));
             }
         }
 

@@ -1,6 +1,5 @@
 using banditoth.MAUI.Multilanguage;
 using com.ZF.ParkingApp.Mobile.Converters;
-using com.ZF.ParkingApp.Mobile.Resources;
 using com.ZF.ParkingApp.Mobile.UserControls;
 using com.ZF.ParkingApp.Mobile.ViewModels;
 using CommunityToolkit.Maui.Core;

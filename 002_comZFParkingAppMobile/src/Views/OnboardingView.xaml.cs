@@ -1,7 +1,3 @@
-using CommunityToolkit.Maui.Views;
-using banditoth.MAUI.Multilanguage.Services;
-using com.ZF.ParkingApp.Mobile.ViewModels.ViewModelBase;
-using com.ZF.ParkingApp.Mobile.ViewModels.ViewModelBase.SelectorViewModelBase;
 using com.ZF.ParkingApp.Mobile.Views;
 
 namespace com.ZF.ParkingApp.Mobile.Views;

@@ -1,5 +1,4 @@
 using com.ZF.ParkingApp.Mobile.ViewModels;
-using CommunityToolkit.Maui.Core.Primitives;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
