@@ -108,14 +108,23 @@ namespace Microsoft.Maui
         // True when the app handled it (a page popped); else Android would put the app in the background.
         public virtual bool OnBackPressed() => ((IWindow)Window).BackButtonClicked();
 
+        // In the background (stopped) until OnRestart.
+        public bool IsStopped { get; private set; }
+
         public virtual void OnStop()
         {
+            if (IsStopped)
+                return;
+            IsStopped = true;
             ((IWindow)Window).Deactivated();
             ((IWindow)Window).Stopped();
         }
 
         public virtual void OnRestart()
         {
+            if (!IsStopped)
+                return;
+            IsStopped = false;
             ((IWindow)Window).Resumed();
             ((IWindow)Window).Activated();
         }

@@ -14,8 +14,6 @@ namespace Android.OS
         // The time the dispatcher timers see; it moves only by FireNextTimer.
         public TimeSpan Now { get; private set; }
 
-        public bool HasWork { get { lock (_queue) return _queue.Count > 0; } }
-
         // Makes the calling thread the UI thread.
         public void Prepare()
         {

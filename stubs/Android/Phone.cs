@@ -9,9 +9,14 @@ namespace Android
     {
         private static readonly List<Dialog> _dialogs = new();
         private static IPreferences _preferences;
+        private static string _dataDirectory;
 
         // Where the device keeps the app's storage (preferences).
-        public static string DataDirectory { get; set; } = Directory.CreateTempSubdirectory("phone").FullName;
+        public static string DataDirectory
+        {
+            get => _dataDirectory ??= Directory.CreateTempSubdirectory("phone").FullName;
+            set => _dataDirectory = value;
+        }
 
         // The GPS fix; null: none.
         public static Location Location { get; set; }

@@ -1,6 +1,6 @@
 // Stand-in for the phone's launcher: starts the app's MainApplication and MainLauncher activity, then runs the commands typed on stdin
 // (screen, tap TEXT, tap map, back, answer TEXT, cancel, sleep, resume, wait N, quit) and prints the screen as text.
-// Options: --pref KEY=VALUE (repeatable), --location LAT,LON, --data DIR.
+// Options: --pref KEY=VALUE (repeatable), --location LAT,LON, --data DIR, --no-email (no mail app: Email.ComposeAsync fails).
 using System.Diagnostics;
 using System.Globalization;
 using System.Net;
@@ -20,6 +20,7 @@ for (int i = 0; i < args.Length; i++)
     switch (args[i])
     {
         case "--pref": prefs.Add(args[++i]); break;
+        case "--no-email": Phone.CanSendEmail = false; break;
         case "--data": Phone.DataDirectory = Path.GetFullPath(args[++i]); break;
         case "--location":
             var fix = args[++i].Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture)).ToArray();
@@ -55,22 +56,26 @@ int taps = 0;
 string line;
 while ((line = Console.ReadLine()?.Trim()) != null && line != "quit")
 {
+    if (line == "")
+        continue;
     var (command, argument) = line.Contains(' ') ? (line[..line.IndexOf(' ')], line[(line.IndexOf(' ') + 1)..].Trim()) : (line, "");
     var tapped = lastTapped;
     lastTapped = null;
-    switch (command)
+    Looper.Run(() =>
     {
-        case "": continue;
-        case "screen": PrintScreen(); break;
-        case "tap": Tap(argument, tapped); break;
-        case "back": Back(); break;
-        case "answer": Console.WriteLine(Phone.Answer(argument) ? $"answered {argument}" : Phone.OpenDialog == null ? "no dialog open" : $"no button \"{argument}\" on the dialog"); break;
-        case "cancel": Console.WriteLine(Phone.Answer(null) ? "cancelled the dialog" : "no dialog open"); break;
-        case "sleep": Console.WriteLine("app goes to sleep"); activity.OnStop(); break;
-        case "resume": Console.WriteLine("app resumes"); activity.OnRestart(); break;
-        case "wait": Wait(double.Parse(argument, CultureInfo.InvariantCulture)); break;
-        default: Console.WriteLine($"unknown command: {line}"); break;
-    }
+        switch (command)
+        {
+            case "screen": PrintScreen(); break;
+            case "tap": Tap(argument, tapped); break;
+            case "back": Back(); break;
+            case "answer": Console.WriteLine(Phone.Answer(argument) ? $"answered {argument}" : Phone.OpenDialog == null ? "no dialog open" : $"no button \"{argument}\" on the dialog"); break;
+            case "cancel": Console.WriteLine(Phone.Answer(null) ? "cancelled the dialog" : "no dialog open"); break;
+            case "sleep": Console.WriteLine(activity.IsStopped ? "app already in the background" : "app goes to sleep"); activity.OnStop(); break;
+            case "resume": Console.WriteLine(activity.IsStopped ? "app resumes" : "app already in the foreground"); activity.OnRestart(); break;
+            case "wait": Wait(double.Parse(argument, CultureInfo.InvariantCulture)); break;
+            default: Console.WriteLine($"unknown command: {line}"); break;
+        }
+    });
     Settle();
 }
 Environment.Exit(0);
@@ -137,6 +142,7 @@ List<(object Element, string Text)> Visible(Element element, List<(object, strin
         WebView { Source: HtmlWebViewSource html } => WebText(html.Html),
         WebView { Source: UrlWebViewSource url } => url.Url,
         Image { Source: FileImageSource file } => $"[img {file.File}]",
+        Image { Source: StreamImageSource } => "[img stream]",
         _ => null,
     };
     // Icon font glyphs (private use characters) show as [icon F293].
@@ -222,6 +228,7 @@ IEnumerable<Element> Ancestors(Element element)
 }
 
 bool Tappable(Element element) => element is Button || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
 // The Android back button: the dialog, else the popup, else the page; unhandled, the app goes to the background.
 void Back()
 {
@@ -241,8 +248,8 @@ void Back()
         Console.WriteLine("back: handled by the app");
     else
     {
-        activity.OnStop();
         Console.WriteLine("back: the app went to the background");
+        activity.OnStop();
     }
 }
 
