@@ -1,0 +1,103 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace ParkingApp.Tests;
+
+static class Build
+{
+    /// <summary>The output folder of a stand-in project, in the configuration these tests were built in.</summary>
+    public static string Output(string project)
+    {
+        var framework = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
+        var root = framework;
+        while (!File.Exists(Path.Combine(root.FullName, "ParkingApp.sln"))) root = root.Parent;
+        return Path.Combine(root.FullName, "stubs", project, "bin", framework.Parent.Name, framework.Name);
+    }
+}
+
+/// <summary>The parking server stand-in on a free port, serving a private copy of test-data.json.</summary>
+public sealed class Backend : IDisposable
+{
+    readonly Process _process;
+    public string DataFile { get; } = Path.Combine(Path.GetTempPath(), $"parking-{Guid.NewGuid():N}.json");
+    public string Url { get; }
+
+    public Backend(Action<JsonNode> edit = null)
+    {
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "test-data.json"), DataFile);
+        if (edit != null) Edit(edit);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+        listener.Stop();
+        _process = Process.Start(new ProcessStartInfo("dotnet", $"ParkingBackend.dll --urls {Url} --data {DataFile}")
+        {
+            WorkingDirectory = Build.Output("ParkingBackend"),
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        });
+        _process.OutputDataReceived += (_, _) => { };
+        _process.ErrorDataReceived += (_, _) => { };
+        _process.BeginOutputReadLine();
+        _process.BeginErrorReadLine();
+        using var client = new HttpClient();
+        for (var i = 0; i < 100; i++)
+        {
+            try { client.GetStringAsync(Url + "Version/1.0.0").Wait(); return; }
+            catch (AggregateException) { Thread.Sleep(100); }
+        }
+        throw new TimeoutException("The parking server stand-in did not start");
+    }
+
+    /// <summary>Changes the data file; the server reads it again on the next request.</summary>
+    public void Edit(Action<JsonNode> edit)
+    {
+        var data = JsonNode.Parse(File.ReadAllText(DataFile), documentOptions: new() { CommentHandling = JsonCommentHandling.Skip });
+        edit(data);
+        File.WriteAllText(DataFile, data.ToJsonString());
+    }
+
+    public void Dispose()
+    {
+        _process.Kill(true);
+        _process.WaitForExit();
+        File.Delete(DataFile);
+    }
+}
+
+/// <summary>The launcher (the phone stand-in) running the app; each call is one start of the app.</summary>
+public static class Phone
+{
+    /// <summary>Starts the app against the backend, types the commands, and returns everything it printed.</summary>
+    public static string Run(Backend backend, string[] options, params string[] commands)
+    {
+        var args = string.Join(" ", options.Select(o => o.Contains(' ') ? $"\"{o}\"" : o));
+        var info = new ProcessStartInfo("dotnet", $"AndroidDevice.dll --pref BackendUrl={backend?.Url ?? "http://127.0.0.1:9/"} {args}")
+        {
+            WorkingDirectory = Build.Output("AndroidDevice"),
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        using var process = Process.Start(info);
+        var errors = process.StandardError.ReadToEndAsync();
+        foreach (var command in commands.Append("quit"))
+            process.StandardInput.WriteLine(command);
+        process.StandardInput.Close();
+        var output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        errors.Wait();
+        return output;
+    }
+
+    /// <summary>A started app that has done its onboarding.</summary>
+    public static string Run(Backend backend, params string[] commands) =>
+        Run(backend, new[] { "--pref", "HasCompletedOnboardingWizard=true" }, commands);
+
+    /// <summary>The part of the output after the last line that starts with the marker.</summary>
+    public static string After(this string output, string marker) =>
+        output[output.LastIndexOf(marker, StringComparison.Ordinal)..];
+}
