@@ -39,7 +39,7 @@ public partial class GreetingLabel : ContentView
                 greeting = translator.GetTranslation("Greeting_Afternoon");
 
             if(newValue is string userNameString && userNameString != string.Empty)
-                greeting += userNameString;
+                greeting += ", " + userNameString;
             else
                 greeting = greeting.Replace(",", "");
                 
