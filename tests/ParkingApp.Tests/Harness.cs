@@ -74,8 +74,7 @@ public static class Phone
     /// <summary>Starts the app against the backend, types the commands, and returns everything it printed.</summary>
     public static string Run(Backend backend, string[] options, params string[] commands)
     {
-        var args = string.Join(" ", options.Select(o => o.Contains(' ') ? $"\"{o}\"" : o));
-        var info = new ProcessStartInfo("dotnet", $"AndroidDevice.dll --pref BackendUrl={backend?.Url ?? "http://127.0.0.1:9/"} {args}")
+        var info = new ProcessStartInfo("dotnet", new[] { "AndroidDevice.dll", "--pref", $"BackendUrl={backend?.Url ?? "http://127.0.0.1:9/"}" }.Concat(options))
         {
             WorkingDirectory = Build.Output("AndroidDevice"),
             RedirectStandardInput = true,
