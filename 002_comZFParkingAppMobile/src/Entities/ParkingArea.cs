@@ -43,6 +43,8 @@ namespace com.ZF.ParkingApp.Mobile.Entities
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(Utilization))]
+        [NotifyPropertyChangedFor(nameof(FreeSpacePercentage))]
+        [NotifyPropertyChangedFor(nameof(IsOfflineParkingArea))]
         private int _emptySpots;
 
         [ObservableProperty]
@@ -75,6 +77,7 @@ namespace com.ZF.ParkingApp.Mobile.Entities
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(Utilization))]
+        [NotifyPropertyChangedFor(nameof(FreeSpacePercentage))]
         private int _totalCapacity;
 
         /// <summary>
