@@ -38,7 +38,7 @@ public class DetailTests
     }
 
     [Fact]
-    public void AttachmentsOpenAtTheLogoAndStepToTheNext()
+    public void AttachmentsOpenAtTheLogoStepBothWaysAndExit()
     {
         using var backend = new Backend(d =>
         {
@@ -47,14 +47,16 @@ public class DetailTests
             foreach (var a in d["attachments"].AsArray())
                 a["mimeType"] = "image/" + ((string)a["originalFileName"])[..^4];
         });
-        var pages = Phone.Run(backend, "tap P22", "tap [img stream]", "screen", "tap [icon F2AE]", "screen", "tap [icon F2AE]", "answer Continue",
-            "tap [icon F2A8]", "screen").Split("[page] ");
+        var pages = Phone.Run(backend, "tap P22", "tap [img stream]", "screen", "tap [icon F2A8]", "screen", "tap [icon F2AE]",
+            "tap [icon F2AE]", "screen", "tap [icon F2AE]", "answer Continue", "tap [icon F15B]", "screen").Split("[page] ");
         Assert.Contains("data:image/p22-logo;", pages[1]);
-        Assert.Equal(2, pages[1].Split("[icon F2A8]").Length - 1); // Exit and Previous
-        Assert.Contains("[icon F2AE]", pages[1]);
-        Assert.Contains("data:image/p100-site-plan;", pages[2]);
-        Assert.Contains("[alert] Oops | Can't open the selected attachment.", pages[2]);
-        Assert.StartsWith("ParkingPlaceDetailView", pages[3]);
+        Assert.Contains("[icon F2A8]", pages[1]); // Previous
+        Assert.Contains("[icon F2AE]", pages[1]); // Next
+        Assert.Contains("data:image/p22-entrance;", pages[2]);
+        Assert.DoesNotContain("[icon F2A8]", pages[2]);
+        Assert.Contains("data:image/p100-site-plan;", pages[3]);
+        Assert.Contains("[alert] Oops | Can't open the selected attachment.", pages[3]);
+        Assert.StartsWith("ParkingPlaceDetailView", pages[4]);
     }
 
     [Fact]

@@ -4,6 +4,9 @@ using System.Net.Sockets;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
+// The app keeps app-wide state (the current Application, the phone services): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ParkingApp.Tests;
 
 static class Build

@@ -119,7 +119,6 @@ namespace com.ZF.ParkingApp.Mobile.Entities
             OnPropertyChanged(nameof(IsFavourite));
             OnPropertyChanged(nameof(IsParkedHere));
             OnPropertyChanged(nameof(Utilization));
-            OnPropertyChanged(nameof(FreeSpacePercentage));
             OnPropertyChanged(nameof(Location));
         }
     }

@@ -13,7 +13,7 @@ public class TopNavigationBar : ContentView
 
     public TopNavigationBar()
     {
-        var back = new Label { Text = "\uF2A8", FontFamily = "FluentIcons", FontSize = 25, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center };
+        var back = new Label { Text = "\uF15B", FontFamily = "FluentIcons", FontSize = 25, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center };
         var tap = new TapGestureRecognizer();
         tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(BackCommand), source: this));
         back.GestureRecognizers.Add(tap);
