@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Text.Json.Nodes;
 
 namespace ParkingApp.Tests;
@@ -31,7 +30,7 @@ public class DetailTests
     public void DetailsRefreshEvery30SecondsAndCloseWhenTheAreaIsGone()
     {
         using var backend = new Backend();
-        var pages = RunEditing(backend, "tap P22", (Action<JsonNode>)(d => Area(d, "P22")["emptySpots"] = 20), "wait 30", "screen",
+        var pages = Phone.Run(backend, "tap P22", (Action<JsonNode>)(d => Area(d, "P22")["emptySpots"] = 20), "wait 30", "screen",
             (Action<JsonNode>)(d => d["areas"].AsArray().Remove(Area(d, "P22"))), "wait 30", "screen").Split("[page] ");
         Assert.Contains("20 (10%) Parking spots available", pages[1]);
         Assert.StartsWith("ParkingPlaceListView", pages[2]);
@@ -99,32 +98,5 @@ public class DetailTests
         var output = Phone.Run(backend, "tap P22", "tap Navigate to parking", "tap Open ZF Shuttle");
         Assert.Contains("[maps] 47.6612,9.4731", output);
         Assert.Contains("[launcher] https://play.google.com/store/apps/details?id=com.example.shuttle", output);
-    }
-
-    /// <summary>One start of the launcher; an edit among the commands changes the server's data once the commands before it are done.</summary>
-    static string RunEditing(Backend backend, params object[] steps)
-    {
-        using var process = Process.Start(new ProcessStartInfo("dotnet", $"AndroidDevice.dll --pref BackendUrl={backend.Url} --pref HasCompletedOnboardingWizard=true")
-        {
-            WorkingDirectory = Build.Output("AndroidDevice"),
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-        });
-        var output = new System.Text.StringBuilder();
-        foreach (var step in steps.Append("quit"))
-        {
-            if (step is string command)
-            {
-                process.StandardInput.WriteLine(command);
-                continue;
-            }
-            process.StandardInput.WriteLine("wait 0");
-            for (string line; (line = process.StandardOutput.ReadLine()) is not (null or "waited 0 s");)
-                output.AppendLine(line);
-            backend.Edit((Action<JsonNode>)step);
-        }
-        output.Append(process.StandardOutput.ReadToEnd());
-        process.WaitForExit();
-        return output.ToString();
     }
 }

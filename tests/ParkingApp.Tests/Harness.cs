@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -74,8 +75,11 @@ public sealed class Backend : IDisposable
 /// <summary>The launcher (the phone stand-in) running the app; each call is one start of the app.</summary>
 public static class Phone
 {
-    /// <summary>Starts the app against the backend, types the commands, and returns everything it printed.</summary>
-    public static string Run(Backend backend, string[] options, params string[] commands)
+    /// <summary>
+    /// Starts the app against the backend, types the commands, and returns everything it printed.
+    /// A step may also be an Action&lt;JsonNode&gt;: the server's data is changed once the commands before it are done.
+    /// </summary>
+    public static string Run(Backend backend, string[] options, params object[] steps)
     {
         var info = new ProcessStartInfo("dotnet", new[] { "AndroidDevice.dll", "--pref", $"BackendUrl={backend?.Url ?? "http://127.0.0.1:9/"}" }.Concat(options))
         {
@@ -86,18 +90,29 @@ public static class Phone
         };
         using var process = Process.Start(info);
         var errors = process.StandardError.ReadToEndAsync();
-        foreach (var command in commands.Append("quit"))
-            process.StandardInput.WriteLine(command);
+        var output = new StringBuilder();
+        foreach (var step in steps.Append("quit"))
+        {
+            if (step is not Action<JsonNode> edit)
+            {
+                process.StandardInput.WriteLine(step);
+                continue;
+            }
+            process.StandardInput.WriteLine("wait 0");
+            for (string line; (line = process.StandardOutput.ReadLine()) is not (null or "waited 0 s");)
+                output.AppendLine(line);
+            backend.Edit(edit);
+        }
         process.StandardInput.Close();
-        var output = process.StandardOutput.ReadToEnd();
+        output.Append(process.StandardOutput.ReadToEnd());
         process.WaitForExit();
         errors.Wait();
-        return output;
+        return output.ToString();
     }
 
     /// <summary>A started app that has done its onboarding.</summary>
-    public static string Run(Backend backend, params string[] commands) =>
-        Run(backend, new[] { "--pref", "HasCompletedOnboardingWizard=true" }, commands);
+    public static string Run(Backend backend, params object[] steps) =>
+        Run(backend, new[] { "--pref", "HasCompletedOnboardingWizard=true" }, steps);
 
     /// <summary>The part of the output after the last line that starts with the marker.</summary>
     public static string After(this string output, string marker) =>

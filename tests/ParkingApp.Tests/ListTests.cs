@@ -1,7 +1,4 @@
-using System.Diagnostics;
-using System.Text;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 
 namespace ParkingApp.Tests;
 
@@ -25,7 +22,7 @@ public class ListTests
     public void CountsAndPercentagesRefreshInPlaceEvery30Seconds()
     {
         using var backend = new Backend();
-        var output = RunEditingBetween(backend, data => data["areas"][0]["emptySpots"] = 70, "wait 30", "screen");
+        var output = Phone.Run(backend, (Action<JsonNode>)(data => data["areas"][0]["emptySpots"] = 70), "wait 30", "screen");
         Assert.Contains("165\nTotal free", output.After("waited 30"));
         Assert.Contains("70 (35%) Parking spots available", output.After("waited 30"));
     }
@@ -65,28 +62,5 @@ public class ListTests
         using var backend = new Backend();
         var output = Phone.Run(backend, Onboarded.Concat(new[] { "--pref", "LastUsedLocationFilters=['Plant 9']" }).ToArray(), "screen");
         Assert.Contains("Parking Areas\n155\nTotal free", output);
-    }
-
-    /// <summary>Like Phone.Run, but edits the server's data after the start has settled, then types the commands.</summary>
-    static string RunEditingBetween(Backend backend, Action<JsonNode> edit, params string[] commands)
-    {
-        var info = new ProcessStartInfo("dotnet", $"AndroidDevice.dll --pref BackendUrl={backend.Url} {string.Join(" ", Onboarded)}")
-        {
-            WorkingDirectory = Build.Output("AndroidDevice"),
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-        };
-        using var process = Process.Start(info);
-        process.StandardInput.WriteLine("wait 0");
-        var output = new StringBuilder();
-        for (var line = ""; line != null && !line.StartsWith("waited"); output.AppendLine(line))
-            line = process.StandardOutput.ReadLine();
-        backend.Edit(edit);
-        foreach (var command in commands.Append("quit"))
-            process.StandardInput.WriteLine(command);
-        process.StandardInput.Close();
-        output.Append(process.StandardOutput.ReadToEnd());
-        process.WaitForExit();
-        return output.ToString();
     }
 }
