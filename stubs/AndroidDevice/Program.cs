@@ -78,6 +78,8 @@ while ((line = Console.ReadLine()?.Trim()) != null && line != "quit")
     });
     Settle();
 }
+if (!args.Contains("--data"))
+    Directory.Delete(Phone.DataDirectory, true); // a phone of its own for this run only
 Environment.Exit(0);
 
 // Runs the UI thread until nothing is queued, no HTTP request is in flight and 150 ms passed quietly (at most 10 s).
