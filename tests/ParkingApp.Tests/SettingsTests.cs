@@ -11,15 +11,17 @@ public class SettingsTests
         Assert.Equal(new[] { "PlantListView", "ParkingPlaceMapView", "SettingsView", "ParkingPlaceListView" }, pages);
     }
 
-    [Fact]
-    public void NameChangeIsSavedAndTheListGreetsWithIt()
+    [Theory]
+    [InlineData("Carol", ", Carol")]
+    [InlineData("", "")]
+    public void NameChangeIsSavedAndTheListGreetsWithIt(string name, string greeting)
     {
         using var backend = new Backend();
         var output = Phone.Run(backend, new[] { "--pref", "HasCompletedOnboardingWizard=true", "--pref", "UserFirstName=Bob" },
-            "screen", "tap More", "tap Profile", "tap Bob", "cancel", "tap Bob", "answer Carol", "screen", "back", "tap [icon E882]", "screen");
+            "screen", "tap More", "tap Profile", "tap Bob", "cancel", "tap Bob", "answer " + name, "screen", "back", "tap [icon E882]", "screen");
         Assert.Contains("[prompt] Set user name", output);
-        Assert.Contains("Carol", output.After("[page] ProfileView"));
-        Assert.Contains("Carol", output.After("[page] ParkingPlaceListView"));
+        Assert.DoesNotContain("Bob", output.After("[page] ProfileView"));
+        Assert.Matches("\\n(Morning|Afternoon|Evening)" + greeting + "\\nParking Areas\\n", output.After("[page] ParkingPlaceListView"));
     }
 
     [Fact]

@@ -13,6 +13,7 @@ public partial class GreetingLabel : ContentView
     public GreetingLabel()
     {
         InitializeComponent();
+        GreetingChanged(this, null, UserFirstName);
     }
     
     public string UserFirstName
