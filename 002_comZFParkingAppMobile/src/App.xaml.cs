@@ -107,6 +107,8 @@ namespace com.ZF.ParkingApp.Mobile
             catch (Exception e)
             {
                 await _popups.DisplayAlert("Oops", "The app has crashed. reason:" + e.Message, "Understood");
+                if (pageToLoad != null)
+                    MainPage = pageToLoad;
             }
         }
 

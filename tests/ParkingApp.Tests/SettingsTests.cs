@@ -40,12 +40,12 @@ public class SettingsTests
 
     [Theory]
     [InlineData("--pref", "[email] to=it-support@company.example")]
-    [InlineData("--no-email", "[clipboard] it-support@company.example\n[alert] Using new Clipboard value")]
+    [InlineData("--no-email", "[alert] Oops | There was a problem while performing the last action. Please try again later. | Continue\nanswered Continue\n[clipboard] it-support@company.example\n[alert] Using new Clipboard value")]
     public void ContactComposesAMailElseCopiesTheAddress(string option, string expected)
     {
         using var backend = new Backend();
         var options = new[] { "--pref", "HasCompletedOnboardingWizard=true", option }.Distinct().ToArray();
-        Assert.Contains(expected, Phone.Run(backend, options, "tap More", "tap Contact", "tap Technical contact"));
+        Assert.Contains(expected, Phone.Run(backend, options, "tap More", "tap Contact", "tap Technical contact", "answer Continue"));
     }
 
     [Fact]

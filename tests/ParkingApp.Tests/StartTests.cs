@@ -27,8 +27,9 @@ public class StartTests
     {
         using var backend = new Backend();
         var data = new[] { "--data", Directory.CreateTempSubdirectory("phone").FullName };
-        var output = Phone.Run(backend, data, "tap Next", "tap Next", "tap Next", "tap Next", "screen", "tap Next", "answer Alice", "tap Next", "screen");
+        var output = Phone.Run(backend, data, "tap Next", "tap Next", "tap Next", "tap Next", "screen", "answer Continue", "tap Next", "answer Alice", "tap Next", "screen");
         Assert.Contains("[img onboarding_5]", output.After("[page] OnboardingView"));
+        Assert.Contains("[alert] Oops | There was a problem", output.After("[page] OnboardingView")); // no permission requests on this host
         Assert.Contains("[prompt] Set user name", output);
         Assert.Contains("[page] ParkingPlaceListView", output.After("[page]"));
         output = Phone.Run(backend, data, "screen");
@@ -47,16 +48,20 @@ public class StartTests
             data["version"]["maintenance"] = maintenance;
             data["version"]["minimumVersion"] = minimumVersion;
         });
-        var output = Phone.Run(backend, "answer " + answer, "screen");
+        var output = Phone.Run(backend, "answer " + answer, "screen", LifecycleTests.ServerFails, "wait 30");
         Assert.Contains(expected, output);
         Assert.Contains("[alert]", output.After("answered"));
         Assert.DoesNotContain("[page] ParkingPlaceListView", output);
+        Assert.DoesNotContain("[error]", output); // the list page waiting behind the alert does not poll
     }
 
     [Fact]
-    public void UnreachableServerShowsOops()
+    public void UnreachableServerShowsOopsThenTheStartPage()
     {
-        Assert.Contains("[alert] Oops", Phone.Run(null, "screen"));
+        // The list's own failed fetch alerts too, before or after the Oops.
+        var output = Phone.Run(null, "answer Understood", "answer Continue", "answer Understood", "screen");
+        Assert.Contains("[alert] Oops | The app has crashed.", output);
+        Assert.Contains("[page] ParkingPlaceListView", output.After("answered Understood"));
     }
 
     [Theory]

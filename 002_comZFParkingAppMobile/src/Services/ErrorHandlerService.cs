@@ -39,7 +39,7 @@ namespace com.ZF.ParkingApp.Mobile.Services
 
             var toDisplay = uiMessage ?? _translator.GetTranslation("ErrorPopup_GeneralContent");
 
-            if (uiMessage is not null)
+            if (toDisplay is not null)
             {
                 await _popups.DisplayAlert(
                     _translator.GetTranslation("ErrorPopup_Title"),

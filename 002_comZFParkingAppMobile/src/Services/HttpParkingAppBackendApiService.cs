@@ -124,6 +124,11 @@ namespace com.ZF.ParkingApp.Mobile.Services
                 throw new Exception("Null response");
             }
 
+            if (!response.IsSuccessStatusCode)
+            {
+                throw new Exception(await response.Content.ReadAsStringAsync());
+            }
+
             var dto = Newtonsoft.Json.JsonConvert.DeserializeObject<VersionDto>(await response.Content.ReadAsStringAsync());
             return _mapper.MapObject<VersionInfo>(dto);
         }

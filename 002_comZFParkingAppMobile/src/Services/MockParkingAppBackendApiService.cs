@@ -102,7 +102,7 @@ namespace com.ZF.ParkingApp.Mobile.Services
 
         public Task<IEnumerable<Poi>> GetAllPointOfInterests()
         {
-            return null;
+            return Task.FromResult(Enumerable.Empty<Poi>());
         }
 
         public async Task<ParkingAreaAttachment> GetAttachmentById(Guid attachmentId)

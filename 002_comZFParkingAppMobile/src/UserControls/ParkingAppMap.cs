@@ -173,20 +173,22 @@ public class ParkingAppMap : Map
     /// </summary>
     private void AdjustMapViewToFitAllParkingAreas()
     {
-        if (!Pins.Any())
+        var pins = Pins.Where(z => z is CustomPin customPin && customPin.PinType == PinType.ParkingArea).ToList();
+
+        if (!pins.Any())
         {
             return;
         }
 
-        var maxLat = Pins.Max(k => k.Location.Latitude);
-        var maxLng = Pins.Max(k => k.Location.Longitude);
-        var minLat = Pins.Min(k => k.Location.Latitude);
-        var minLng = Pins.Min(k => k.Location.Longitude);
+        var maxLat = pins.Max(k => k.Location.Latitude);
+        var maxLng = pins.Max(k => k.Location.Longitude);
+        var minLat = pins.Min(k => k.Location.Latitude);
+        var minLng = pins.Min(k => k.Location.Longitude);
 
-        var maxLatLocation = Pins.FirstOrDefault(z => z.Location.Latitude == maxLat)?.Location;
-        var maxLngLocation = Pins.FirstOrDefault(z => z.Location.Longitude == maxLng)?.Location;
-        var minLatLocation = Pins.FirstOrDefault(z => z.Location.Latitude == minLat)?.Location;
-        var minLngLocation = Pins.FirstOrDefault(z => z.Location.Longitude == minLng)?.Location;
+        var maxLatLocation = pins.FirstOrDefault(z => z.Location.Latitude == maxLat)?.Location;
+        var maxLngLocation = pins.FirstOrDefault(z => z.Location.Longitude == maxLng)?.Location;
+        var minLatLocation = pins.FirstOrDefault(z => z.Location.Latitude == minLat)?.Location;
+        var minLngLocation = pins.FirstOrDefault(z => z.Location.Longitude == minLng)?.Location;
 
         var distanceLat = Distance.BetweenPositions(minLatLocation, maxLatLocation);
         var distanceLng = Distance.BetweenPositions(minLngLocation, maxLngLocation);

@@ -53,7 +53,7 @@ public partial class ParkingCounterBar
 
     private void RedrawBar()
     {
-        if (OuterBoxView.Width < 1 || Utilization == 0)
+        if (OuterBoxView.Width < 1)
             return;
         var totalWidth  = OuterBoxView.Width;
         var utilization = Utilization / 100;

@@ -19,6 +19,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
         private readonly ITranslator _translator;
 
         [ObservableProperty]
+        [NotifyPropertyChangedFor(nameof(HasMoreAttachmentsForward))]
         private List<AttachmentInfo> _attachments;
 
         [ObservableProperty]
@@ -52,7 +53,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
         internal void Initialize(List<AttachmentInfo> attachments, string parkingAreaName)
         {
             Title = parkingAreaName;
-            _attachments = attachments;
+            Attachments = attachments;
             CurrentAttachmentIndex = attachments.IndexOf(_attachments.First(z => z.Type == AttachmentType.Logo));
 
             RenderAttachment();

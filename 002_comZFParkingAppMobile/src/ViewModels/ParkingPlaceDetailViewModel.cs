@@ -21,6 +21,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
         readonly IPopups _popups;
         readonly ITranslator _translator;
         readonly IUserConfiguration _userConfiguration;
+        private bool _isViewShown;
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(ParkingLots))]
@@ -50,9 +51,6 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
             _api = api;
             _popups = popups;
             _navigator = navigator;
-
-            MauiProgram.OnAppResumed += MauiProgram_OnAppResumed;
-            MauiProgram.OnAppSleeped += MauiProgram_OnAppSleeped;
 
             _pollTimer = Application.Current.Dispatcher.CreateTimer();
             _pollTimer.Interval = TimeSpan.FromSeconds(30);
@@ -107,12 +105,18 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
 
         public override void OnViewAppearing()
         {
+            _isViewShown = true;
+            MauiProgram.OnAppResumed += MauiProgram_OnAppResumed;
+            MauiProgram.OnAppSleeped += MauiProgram_OnAppSleeped;
             if(!_pollTimer.IsRunning)
                 _pollTimer.Start();
         }
 
         public override void OnViewDisapearing()
         {
+            _isViewShown = false;
+            MauiProgram.OnAppResumed -= MauiProgram_OnAppResumed;
+            MauiProgram.OnAppSleeped -= MauiProgram_OnAppSleeped;
             if (_pollTimer.IsRunning)
                 _pollTimer.Stop();
         }
@@ -129,8 +133,8 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
                 if(attachment == null || string.IsNullOrWhiteSpace(attachment.FileData))
                     return;
 
-                Stream imageStream = new MemoryStream(Convert.FromBase64String(attachment.FileData));
-                ThumbnailImage = ImageSource.FromStream(() => imageStream);
+                byte[] imageData = Convert.FromBase64String(attachment.FileData);
+                ThumbnailImage = ImageSource.FromStream(() => new MemoryStream(imageData));
             }
             catch(Exception ex)
             {
@@ -210,7 +214,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
             {
                 UnlockUserInterface();
 
-                if(restartPolling)
+                if(restartPolling && _isViewShown)
                     _pollTimer.Start();
             }
         }

@@ -23,6 +23,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
         internal readonly IPopups _popups;
         internal readonly IDispatcherTimer _pollTimer;
         internal readonly ITranslator _translator;
+        private bool _isViewShown;
 
         [ObservableProperty]
         private bool _isLoadingFirstTime;
@@ -65,9 +66,6 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
             _navigator = navigator;
             _logger = logger;
             _popups = popups;
-
-            MauiProgram.OnAppResumed += MauiProgram_OnAppResumed;
-            MauiProgram.OnAppSleeped += MauiProgram_OnAppSleeped;
 
             // Initialize polling: An IDispatcherTimer is required so this can run on the same thread as the app UI
             _pollTimer = Application.Current.Dispatcher.CreateTimer();
@@ -128,17 +126,23 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
 
         private void MauiProgram_OnAppResumed()
         {
-            if (_pollTimer.IsRunning)
-                _pollTimer.Stop();
+            if (!_pollTimer.IsRunning)
+                _pollTimer.Start();
         }
 
         public override void OnViewAppearing()
         {
+            _isViewShown = true;
+            MauiProgram.OnAppResumed += MauiProgram_OnAppResumed;
+            MauiProgram.OnAppSleeped += MauiProgram_OnAppSleeped;
             GetAllParkingLots(true);
         }
 
         public override void OnViewDisapearing()
         {
+            _isViewShown = false;
+            MauiProgram.OnAppResumed -= MauiProgram_OnAppResumed;
+            MauiProgram.OnAppSleeped -= MauiProgram_OnAppSleeped;
             if (_pollTimer.IsRunning)
                 _pollTimer.Stop();
         }
@@ -204,7 +208,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
                             .ThenBy(z => z.DisplayName, ParkingAreaNameComparer.GetSortByNameComparer());
 
 
-                if (ParkingAreas == null || spaces.Any(z => ParkingAreas?.SingleOrDefault(k => k.Id == z.Id) == null))
+                if (ParkingAreas == null || ParkingAreas.Count != spaces.Count() || spaces.Any(z => ParkingAreas?.SingleOrDefault(k => k.Id == z.Id) == null))
                 {
                     ParkingAreas = new(spaces);
                 }
@@ -237,7 +241,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
                     IsLoadingFirstTime = !IsLoadingFirstTime;
 
                 UnlockUserInterface();
-                if (restartPolling)
+                if (restartPolling && _isViewShown)
                     _pollTimer.Start();
             }
         }
