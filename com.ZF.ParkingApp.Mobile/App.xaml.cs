@@ -163,7 +163,7 @@ namespace com.ZF.ParkingApp.Mobile
                 });
 
             builder.Services.AddSingleton<IUserConfiguration, PreferencesUserConfigurationService>();
-            builder.Services.AddSingleton<IAnalytics, AppCenterAnalyitcsService>();
+            builder.Services.AddSingleton<IAnalytics, AppCenterAnalyticsService>();
             builder.Services.AddSingleton<IErrorHandler, ErrorHandlerService>();
             builder.Services.AddSingleton<IPopups, PopupService>();
             builder.Services.AddSingleton<IObjectMapper, JsonObjectMapper>();

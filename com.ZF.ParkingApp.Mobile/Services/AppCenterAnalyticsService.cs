@@ -6,7 +6,7 @@ namespace com.ZF.ParkingApp.Mobile.Services
     /// <summary>
     /// Analytics Service. Purpose: Abstraction from nuget reference
     /// </summary>
-    public class AppCenterAnalyitcsService : com.ZF.ParkingApp.Mobile.Interfaces.IAnalytics
+    public class AppCenterAnalyticsService : com.ZF.ParkingApp.Mobile.Interfaces.IAnalytics
     {
         public void TrackError(Exception ex, Dictionary<string, string>? parameters)
         {
