@@ -4,7 +4,7 @@ namespace com.ZF.ParkingApp.Mobile.UserControls;
 public class CircleBoxView : BoxView
 {
     public static readonly BindableProperty DiameterProperty =
-        BindableProperty.Create(nameof(Diameter), typeof(double), typeof(View), 20.0, propertyChanged: OnIsFavouriteChanged);
+        BindableProperty.Create(nameof(Diameter), typeof(double), typeof(View), 20.0, propertyChanged: OnDiameterChanged);
 
     public double Diameter
     {
@@ -24,7 +24,7 @@ public class CircleBoxView : BoxView
         CornerRadius = diameter / 2;
     }
 
-    static void OnIsFavouriteChanged(BindableObject bindable, object oldValue, object newValue)
+    static void OnDiameterChanged(BindableObject bindable, object oldValue, object newValue)
     {
         if (bindable is CircleBoxView circleBoxView && newValue is double diameter)
         {

@@ -5,7 +5,7 @@ public partial class ParkingCounterBar
 {
     public static readonly BindableProperty TotalAvailableProperty =
         BindableProperty.Create(nameof(TotalAvailable), typeof(int), typeof(View), 0,
-                                BindingMode.OneWay, null, OnNumberValeusChanged);
+                                BindingMode.OneWay, null, OnNumberValuesChanged);
 
     public int TotalAvailable
     {
@@ -14,7 +14,7 @@ public partial class ParkingCounterBar
 
     public static readonly BindableProperty FreeProperty =
         BindableProperty.Create(nameof(Free), typeof(int), typeof(View), 0,
-                                BindingMode.OneWay, null, OnNumberValeusChanged);
+                                BindingMode.OneWay, null, OnNumberValuesChanged);
 
     public int Free
     {
@@ -24,7 +24,7 @@ public partial class ParkingCounterBar
 
     public static readonly BindableProperty
         UtilizationProperty = BindableProperty.Create(nameof(Utilization), typeof(double), typeof(View), 0.0,
-                                                      BindingMode.OneWay, null, OnNumberValeusChanged);
+                                                      BindingMode.OneWay, null, OnNumberValuesChanged);
 
     public double Utilization
     {
@@ -34,7 +34,7 @@ public partial class ParkingCounterBar
 
     public static readonly BindableProperty FreeSpacePercentageProperty =
         BindableProperty.Create(nameof(FreeSpacePercentage), typeof(double), typeof(View), 0.0,
-                                BindingMode.OneWay, null, OnNumberValeusChanged);
+                                BindingMode.OneWay, null, OnNumberValuesChanged);
 
     public double FreeSpacePercentage
     {
@@ -62,7 +62,7 @@ public partial class ParkingCounterBar
         Dispatcher.Dispatch(() => InnerBoxView.WidthRequest = width);
     }
 
-    private static void OnNumberValeusChanged(BindableObject bindable, object oldValue, object newValue)
+    private static void OnNumberValuesChanged(BindableObject bindable, object oldValue, object newValue)
     {
         if (bindable is ParkingCounterBar c)
             c.RedrawBar();

@@ -104,16 +104,16 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
 
 				LockUserInterface();
 
-				var zs = await _api.GetAllPointOfInterests();
+				var pointOfInterests = await _api.GetAllPointOfInterests();
 
-				if(zs == null || !zs.Any())
+				if(pointOfInterests == null || !pointOfInterests.Any())
 				{
 					this.PointOfInterests = null;
 
 					return;
 				}
 
-				PointOfInterests = new ObservableCollection<Poi>(zs);
+				PointOfInterests = new ObservableCollection<Poi>(pointOfInterests);
 			}
 			catch (Exception ex)
 			{
