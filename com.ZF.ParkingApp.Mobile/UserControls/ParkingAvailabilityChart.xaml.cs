@@ -28,25 +28,25 @@ public partial class ParkingAvailabilityChart : ContentView
             if (newValue is not int dayNumberValue) return;
             switch (dayNumberValue)
             {
-                case 0:
+                case (int)DayOfWeek.Sunday:
                     labelToSelect = chart.SundayLabel;
                     break;
-                case 1:
+                case (int)DayOfWeek.Monday:
                     labelToSelect = chart.MondayLabel;
                     break;
-                case 2:
+                case (int)DayOfWeek.Tuesday:
                     labelToSelect = chart.TuesdayLabel;
                     break;
-                case 3:
+                case (int)DayOfWeek.Wednesday:
                     labelToSelect = chart.WednesdayLabel;
                     break;
-                case 4:
+                case (int)DayOfWeek.Thursday:
                     labelToSelect = chart.ThursdayLabel;
                     break;
-                case 5:
+                case (int)DayOfWeek.Friday:
                     labelToSelect = chart.FridayLabel;
                     break;
-                case 6:
+                case (int)DayOfWeek.Saturday:
                     labelToSelect = chart.SaturdayLabel;
                     break;
                 default:
@@ -167,37 +167,37 @@ public partial class ParkingAvailabilityChart : ContentView
 
     private void WednesdayLabel_Clicked()
     {
-        OnDayOfWeekChanged(3);
+        OnDayOfWeekChanged((int)DayOfWeek.Wednesday);
     }
 
     private void TuesdayLabel_Clicked()
     {
-        OnDayOfWeekChanged(2);
+        OnDayOfWeekChanged((int)DayOfWeek.Tuesday);
     }
 
     private void MondayLabel_Clicked()
     {
-        OnDayOfWeekChanged(1);
+        OnDayOfWeekChanged((int)DayOfWeek.Monday);
     }
 
     private void ThursdayLabel_Clicked()
     {
-        OnDayOfWeekChanged(4);
+        OnDayOfWeekChanged((int)DayOfWeek.Thursday);
     }
 
     private void FridayLabel_Clicked()
     {
-        OnDayOfWeekChanged(5);
+        OnDayOfWeekChanged((int)DayOfWeek.Friday);
     }
 
     private void SaturdayLabel_Clicked()
     {
-        OnDayOfWeekChanged(6);
+        OnDayOfWeekChanged((int)DayOfWeek.Saturday);
     }
 
     private void SundayLabel_Clicked()
     {
-        OnDayOfWeekChanged(0);
+        OnDayOfWeekChanged((int)DayOfWeek.Sunday);
     }
 
     private void OnDayOfWeekChanged(int day)
