@@ -98,11 +98,11 @@ namespace com.ZF.ParkingApp.Mobile.Entities
         /// </summary>
         public double Utilization =>
             TotalCapacity > 0 ?
-                ((1 - ((double)EmptySpots / (double)TotalCapacity)) * 100d) :
+                ((1 - ((double)EmptySpots / TotalCapacity)) * 100d) :
                 0;
         public double FreeSpacePercentage =>
             TotalCapacity > 0 ?
-                ((double)EmptySpots / (double)TotalCapacity) * 100d : 0;
+                ((double)EmptySpots / TotalCapacity) * 100d : 0;
         public Location Location => new Location(Latitude, Longitude);
         /// <summary>
         /// A negative EmptySpots count marks the area as offline.

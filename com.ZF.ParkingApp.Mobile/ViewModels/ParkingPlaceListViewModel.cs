@@ -85,7 +85,7 @@ namespace com.ZF.ParkingApp.Mobile.ViewModels
         public ICommand ReloadResultsCommand => new AsyncRelayCommand(() => GetAllParkingLots(true));
         public ICommand FilterCommand => new AsyncRelayCommand(OpenFilterPopup);
 
-        public double TotalUtilization => TotalAvailableParkingAreas > 0 ? ((double)TotalFreeParkingAreas / (double)TotalAvailableParkingAreas) * 100 : 0;
+        public double TotalUtilization => TotalAvailableParkingAreas > 0 ? ((double)TotalFreeParkingAreas / TotalAvailableParkingAreas) * 100 : 0;
         public bool HasParkingAreas => ParkingAreas?.Any() ?? false;
         public string PageTitle
         {
