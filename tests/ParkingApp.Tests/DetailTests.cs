@@ -2,7 +2,7 @@ using System.Text.Json.Nodes;
 
 namespace ParkingApp.Tests;
 
-/// <summary>Jobs 5-9: details, attachments, favourite, park car, navigate / shuttle.</summary>
+/// <summary>Details, attachments, favourite, park car, navigate / shuttle.</summary>
 public class DetailTests
 {
     internal static JsonNode Area(JsonNode data, string name) => data["areas"].AsArray().First(a => (string)a["displayName"] == name);

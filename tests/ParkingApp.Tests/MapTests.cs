@@ -1,6 +1,6 @@
 namespace ParkingApp.Tests;
 
-/// <summary>Job 10: the map's pins, POIs and preview.</summary>
+/// <summary>The map's pins, POIs and preview.</summary>
 public class MapTests
 {
     [Fact]
